@@ -31,8 +31,8 @@ namespace VelraLor.Helpers
 
         private void InitializeClient()
         {
-            string key = "YOUR_API_KEY";
-            string api = "https://api.photo-service.example/";
+            string key = _config["ApiKey"];
+            string api = _config["ApiUrl"];
 
             _apiClient = new HttpClient();
             _apiClient.BaseAddress = new Uri(api);
