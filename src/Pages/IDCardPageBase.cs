@@ -128,8 +128,8 @@ namespace VelraLor.Pages
                     if (Subject.BackTemplate != null)
                     {
                         MemoryStream img2 = await _apiHelper.GetImage(projectID, studentID, lname);
-                        img2.ToArray();
-                        string base64String2 = Convert.ToBase64String(imageBytes);
+                        byte[] imageBytes2 = img2.ToArray();
+                        string base64String2 = Convert.ToBase64String(imageBytes2);
                         IDCardBackImageDataUri = "data:image/png;base64," + base64String2;
                     }
                 }

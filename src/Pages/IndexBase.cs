@@ -87,9 +87,9 @@ namespace VelraLor.Pages
         }
 
         /// <summary>
-        /// This is async void, so callers cannot await it, and an exception thrown after the await
-        /// is not caught by any caller. StateHasChanged is called at the end because the render
-        /// that follows the setter can happen before the search returns.
+        /// This is async void, so callers cannot await it; a failed search is caught here and finds
+        /// no school. StateHasChanged is called at the end because the render that follows the
+        /// setter can happen before the search returns.
         /// </summary>
         protected async void FindSchool()
         {
@@ -109,22 +109,30 @@ namespace VelraLor.Pages
                 // message and makes no call.
                 if (SchoolName.Length >= 3)
                 {
-                    MatchingProjects = await _apiHelper.GetListOfSchools(SchoolName);
+                    try
+                    {
+                        MatchingProjects = await _apiHelper.GetListOfSchools(SchoolName) ?? new List<Project>();
+                    }
+                    catch (Exception)
+                    {
+                        MatchingProjects = new List<Project>();
+                    }
                     if (MatchingProjects.Count > 0)
                     {
                         SchoolErrorMessageHidden = true;
                         SchoolMessageHidden = true;
                     }
-                    if (MatchingProjects.Count == 1)
+                    if (MatchingProjects.Count == 1 || SelectedProject != null && SchoolName == FixProjectName(SelectedProject.Name!))
                     {
-                        // if there is only one school found in the list and the selected project
-                        // is the same as the current school name, then clear the MatchingProjects list
+                        // if only one school is found, or the current school name is the selected
+                        // project's, and the selected project is in the list, then clear the
+                        // MatchingProjects list
                         if (SelectedProject != null)
                         {
                             // After a school is picked, its trimmed name is searched again and
-                            // usually returns only that school. Clearing the list stops the
-                            // dropdown from reopening on the school that is already chosen.
-                            if (MatchingProjects[0].ProjectID == SelectedProject.ProjectID)
+                            // returns that school, with any other season of it. Clearing the list
+                            // stops the dropdown from reopening on the school that is already chosen.
+                            if (MatchingProjects.Any(p => p.ProjectID == SelectedProject.ProjectID))
                                 MatchingProjects.Clear();
                         }
                     }
@@ -238,8 +246,15 @@ namespace VelraLor.Pages
                 StateHasChanged();
                 return;
             }
-            var subject = await _apiHelper.GetSubject(SelectedProject.ProjectID.ToString(), StudentID, LastName);
-            // check if subject does not exist
+            Subject? subject = null;
+            try
+            {
+                subject = await _apiHelper.GetSubject(SelectedProject.ProjectID.ToString(), StudentID, LastName);
+            }
+            catch (Exception)
+            {
+            }
+            // check if subject does not exist; a failed lookup is told the same way
             if (subject == null)
             {
                 ErrorMessageHidden = false;

@@ -1,14 +1,22 @@
 using AngleSharp.Dom;
 using Bunit;
+using Microsoft.Extensions.DependencyInjection;
+using VelraLor.Helpers;
 using IndexPage = VelraLor.Pages.Index;
 
 namespace VelraLor.Tests
 {
     public class IndexTests : PageTest
     {
+        private readonly PhotoServiceFixture _service;
+
         public IndexTests(PhotoServiceFixture service) : base(service)
         {
+            _service = service;
         }
+
+        private static void AssertError(IRenderedComponent<IndexPage> cut, string start) =>
+            cut.WaitForAssertion(() => Assert.StartsWith(start, cut.Find("p.error:not([hidden])").TextContent));
 
         private static IElement SchoolBox(IRenderedComponent<IndexPage> cut) => cut.Find("input[placeholder='School name']");
 
@@ -33,7 +41,7 @@ namespace VelraLor.Tests
             Assert.Empty(cut.FindAll("li"));
 
             SchoolBox(cut).Input("maple");
-            cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("li").Count));
+            cut.WaitForAssertion(() => Assert.Equal(3, cut.FindAll("li").Count));
             Assert.True(cut.Find(".not-found").HasAttribute("hidden"));
 
             SchoolBox(cut).Input("Nowhere");
@@ -42,7 +50,8 @@ namespace VelraLor.Tests
         }
 
         [Theory]
-        [InlineData("Elementary", "Maple Grove Elementary")]
+        // The shown name of this one is also that of its Fall22-23 season.
+        [InlineData("Elementary Fall23-24", "Maple Grove Elementary")]
         [InlineData("Middle", "Maple Grove Middle")]
         public void PickSchoolShowsNameWithoutSeasonAndClosesList(string listed, string shown)
         {
@@ -55,6 +64,8 @@ namespace VelraLor.Tests
                 Assert.Equal(shown, SchoolBox(cut).GetAttribute("value"));
                 Assert.Empty(cut.FindAll("li"));
             });
+            cut.Find("button.find").Click();
+            AssertError(cut, "Please enter a Student ID number.");
         }
 
         [Fact]
@@ -72,8 +83,7 @@ namespace VelraLor.Tests
         public void FindMyCard()
         {
             var cut = Render<IndexPage>();
-            void AssertError(string start) =>
-                cut.WaitForAssertion(() => Assert.StartsWith(start, cut.Find("p.error:not([hidden])").TextContent));
+            void AssertError(string start) => IndexTests.AssertError(cut, start);
 
             cut.Find("button.find").Click();
             AssertError("Please select a school.");
@@ -108,6 +118,37 @@ namespace VelraLor.Tests
             var cut = Render<IndexPage>();
 
             cut.WaitForAssertion(() => Assert.EndsWith("/idcardpage", Nav.Uri));
+        }
+
+        [Fact]
+        public void RefusedSchoolSearchFindsNoSchool()
+        {
+            Services.AddSingleton<IAPIHelper>(_service.CreateAPIHelper("wrong-key"));
+            var cut = Render<IndexPage>();
+
+            SchoolBox(cut).Input("Maple");
+
+            cut.WaitForAssertion(() => Assert.False(cut.Find(".not-found").HasAttribute("hidden")));
+            Assert.Empty(cut.FindAll("li"));
+        }
+
+        [Fact]
+        public void StoppedServiceShowsErrors()
+        {
+            var stopping = new PhotoServiceFixture();
+            Services.AddSingleton<IAPIHelper>(stopping.CreateAPIHelper());
+            var cut = Render<IndexPage>();
+            PickSchool(cut, "River", "Riverside High");
+            cut.Find("input[placeholder='Student ID']").Change("2002");
+            cut.Find("input[placeholder='Last name']").Change("Nguyen");
+
+            stopping.Dispose();
+
+            cut.Find("button.find").Click();
+            AssertError(cut, "Unable to find your student ID card");
+            SchoolBox(cut).Input("Ma");
+            SchoolBox(cut).Input("Maple");
+            cut.WaitForAssertion(() => Assert.False(cut.Find(".not-found").HasAttribute("hidden")));
         }
     }
 }
