@@ -64,8 +64,7 @@ namespace VelraLor.Helpers
             {
                 if (response.IsSuccessStatusCode)
                 {
-                    var result = await response.Content.ReadFromJsonAsync<List<Project>>();
-                    return result;
+                    return await response.Content.ReadFromJsonAsync<List<Project>>();
                 }
                 else
                 {
@@ -83,8 +82,7 @@ namespace VelraLor.Helpers
             {
                 if (response.IsSuccessStatusCode)
                 {
-                    var result = await response.Content.ReadFromJsonAsync<Subject>();
-                    return result;
+                    return await response.Content.ReadFromJsonAsync<Subject>();
                 }
                 else
                 {
@@ -104,11 +102,7 @@ namespace VelraLor.Helpers
             {
                 if (response.IsSuccessStatusCode)
                 {
-                    var jpegBytes = await response.Content.ReadAsByteArrayAsync();
-
-                    var stream = new MemoryStream(jpegBytes);
-
-                    return stream;
+                    return new MemoryStream(await response.Content.ReadAsByteArrayAsync());
                 }
             }
 
