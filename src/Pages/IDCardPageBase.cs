@@ -121,16 +121,12 @@ namespace VelraLor.Pages
                         return;
                     }
                     MemoryStream img = await _apiHelper.GetImage(projectID, studentID, lname);
-                    byte[] imageBytes = img.ToArray();
-                    string base64String = Convert.ToBase64String(imageBytes);
-                    IDCardImageDataUri = "data:image/png;base64," + base64String;
+                    IDCardImageDataUri = "data:image/png;base64," + Convert.ToBase64String(img.ToArray());
                     // Load back image (if available)
                     if (Subject.BackTemplate != null)
                     {
-                        MemoryStream img2 = await _apiHelper.GetImage(projectID, studentID, lname);
-                        byte[] imageBytes2 = img2.ToArray();
-                        string base64String2 = Convert.ToBase64String(imageBytes2);
-                        IDCardBackImageDataUri = "data:image/png;base64," + base64String2;
+                        MemoryStream backImg = await _apiHelper.GetImage(projectID, studentID, lname);
+                        IDCardBackImageDataUri = "data:image/png;base64," + Convert.ToBase64String(backImg.ToArray());
                     }
                 }
             }
